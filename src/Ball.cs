@@ -42,18 +42,18 @@ public class Ball : MessageSystemBehaviour
         BallRigidbody = GetComponent<Rigidbody2D>();
         DistanceJoint = GetComponent<DistanceJoint2D>();
 
-        RegisterEvent(ED.Ball.ReleaseConnectedTarget, ReleaseConnectedBody);
-        RegisterEvent(ED.Ball.FindAndConnectTarget, FindAndConnectTarget);
-        RegisterEvent(ED.Ball.OnAction, OnAction);
-        RegisterEvent(ED.Ball.InitSkin, InitSkin);
-        RegisterEvent(ED.Ball.Revive, Revive);
+        RegisterEvent(MessageSystemEvents.Ball.ReleaseConnectedTarget, ReleaseConnectedBody);
+        RegisterEvent(MessageSystemEvents.Ball.FindAndConnectTarget, FindAndConnectTarget);
+        RegisterEvent(MessageSystemEvents.Ball.OnAction, OnAction);
+        RegisterEvent(MessageSystemEvents.Ball.InitSkin, InitSkin);
+        RegisterEvent(MessageSystemEvents.Ball.Revive, Revive);
 
-        RegisterEvent(ED.Game.Fail, OnFail);
-        RegisterEvent(ED.Game.Continue, ContinueGame);
+        RegisterEvent(MessageSystemEvents.Game.Fail, OnFail);
+        RegisterEvent(MessageSystemEvents.Game.Continue, ContinueGame);
     }
     void Start()
     {
-        EventManager.instance.notify(ED.Ball.RegisterBall, new EventMessage(this));
+        EventManager.instance.notify(MessageSystemEvents.Ball.RegisterBall, new EventMessage(this));
     }
     void OnAction(EventMessage msg)
     {
@@ -66,7 +66,7 @@ public class Ball : MessageSystemBehaviour
     {
         if (Connected)
         {
-            EventManager.instance.notify(ED.Ball.OnReelLine);
+            EventManager.instance.notify(MessageSystemEvents.Ball.OnReelLine);
             Node node = DistanceJoint.connectedBody.GetComponent<Node>();
             // Angle in degrees, 0 to 180, between the ball-from-node direction and left
             // (clockwise) or right (anticlockwise).
@@ -86,7 +86,7 @@ public class Ball : MessageSystemBehaviour
             Line.ReleaseLink();
             DistanceJoint.enabled = false;
             node.OnReleaseBall();
-            EventManager.instance.notify(ED.Ball.OnReleaseConnectedTarget, new EventMessage(angle));
+            EventManager.instance.notify(MessageSystemEvents.Ball.OnReleaseConnectedTarget, new EventMessage(angle));
             Log.i("angle " + angle);
         }
     }
@@ -96,19 +96,19 @@ public class Ball : MessageSystemBehaviour
         if (Connected)
             return;
 
-        EventManager.instance.notify(ED.Ball.OnFindAndConnectTarget);
+        EventManager.instance.notify(MessageSystemEvents.Ball.OnFindAndConnectTarget);
 
         Node node = FindConnectTarget();
         if (node != null)
         {
-            EventManager.instance.notify(ED.Ball.OnSprayLine);
+            EventManager.instance.notify(MessageSystemEvents.Ball.OnSprayLine);
             // The joint is enabled only once the line reaches the node, so the ball flies free
             // while the line extends.
             Line.LinkIt(node.transform, () =>
             {
                 DistanceJoint.enabled = true;
                 DistanceJoint.connectedBody = node.NodeRigidbody;
-                EventManager.instance.notify(ED.Ball.OnConnectNode);
+                EventManager.instance.notify(MessageSystemEvents.Ball.OnConnectNode);
 
                 BallRigidbody.angularVelocity = 0;
                 // Points the ball's up axis at the node so the skin's JointAnchor sits on the rope
@@ -167,7 +167,7 @@ public class Ball : MessageSystemBehaviour
         {
             foreach (var col in col2Ds)
             {
-                if (col.tag.Equals(ED.Tag.Node))
+                if (col.tag.Equals(MessageSystemEvents.Tag.Node))
                 {
                     if (col.transform.position.y < Camera.main.transform.position.y - Camera.main.orthographicSize)
                         continue;
@@ -225,7 +225,7 @@ public class Ball : MessageSystemBehaviour
     }
     void NotifyPosition()
     {
-        EventManager.instance.notify(ED.Ball.UpdatePosition, new EventMessage(this));
+        EventManager.instance.notify(MessageSystemEvents.Ball.UpdatePosition, new EventMessage(this));
     }
     void ContinueGame(EventMessage msg = null)
     {

@@ -11,10 +11,10 @@ public class BallEffect : MessageSystemBehaviour
 
     void Awake()
     {
-        RegisterEvent(ED.Ball.InitSkin, InitSkin);
-        RegisterEvent(ED.Ball.UpdatePosition, UpdatePosition);
-        RegisterEvent(ED.BallEffect.StartFireRay, StartFireRay);
-        RegisterEvent(ED.BallEffect.StopFireRay, StopFireRay);
+        RegisterEvent(MessageSystemEvents.Ball.InitSkin, InitSkin);
+        RegisterEvent(MessageSystemEvents.Ball.UpdatePosition, UpdatePosition);
+        RegisterEvent(MessageSystemEvents.BallEffect.StartFireRay, StartFireRay);
+        RegisterEvent(MessageSystemEvents.BallEffect.StopFireRay, StopFireRay);
     }
 
     void Start()

@@ -14,7 +14,7 @@ public class BottomEdge : MonoBehaviour
                 {
                     if (ball.BallRigidbody.velocity.y < 0)
                     {
-                        EventManager.instance.notify(ED.Edge.BallTouchBottomEdge);
+                        EventManager.instance.notify(MessageSystemEvents.Edge.BallTouchBottomEdge);
                     }
                 }
                 break;

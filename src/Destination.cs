@@ -5,9 +5,9 @@ public class Destination : MonoBehaviour
     void OnTriggerEnter2D(Collider2D other)
     {
         // Any ball-tagged collider entering reaches the destination.
-        if (other.gameObject.tag.Equals(ED.Tag.Ball))
+        if (other.gameObject.tag.Equals(MessageSystemEvents.Tag.Ball))
         {
-            EasyMessageSystem.EventManager.instance.notify(ED.Map.ArriveDes);
+            EasyMessageSystem.EventManager.instance.notify(MessageSystemEvents.Map.ArriveDes);
         }
         
     }

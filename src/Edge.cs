@@ -10,7 +10,7 @@ public class Edge : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D other)
     {
-        if (other.tag.Equals(ED.Tag.Ball))
+        if (other.tag.Equals(MessageSystemEvents.Tag.Ball))
         {
             Ball ball = other.GetComponent<Ball>();
             // Not applied while swinging or extending the line, so hooks across an edge are not

@@ -22,7 +22,7 @@ public class GameBackgroundController : MessageSystemBehaviour
     }
     void InitPerBgColorLength()
     {
-        if (GameSceneConfig.Instance.Mode == GameMode.Arcade)
+        if (GameSceneConfig.Instance.Mode == GameMode.ChallengeMode)
             PerBgColorLength = 36.0f;
         else
             PerBgColorLength = 50.0f;

@@ -156,6 +156,13 @@ public class MessageSystemEvents : MonoBehaviour
         public const string OnRestoreFinish = "IAP.OnRestoreFinish";
     }
 
+    //---------------Tag---------------//
+    public class Tag
+    {
+        public const string Ball = "Ball";
+        public const string Node = "Node";
+    }
+
     //---------------Sound---------------//
     public class Sound
     {
