@@ -414,6 +414,7 @@ public class GameUIController : MessageSystemBehaviour
         // The new-skin check runs after the win panel is shown, so that dialog opens on top of it
         // 1 s later.
         CheckNewSkin();
+        CheckEvaluationDialog();
     }
 
     private void CheckEvaluationDialog()

@@ -31,6 +31,8 @@ public class Main : MonoBehaviour
         AdsManager.instance.initBanner(AdsID.AdmobBannerID);
         AdsManager.instance.addRewardedVideoId(AdsID.AdmobRewardVideoID);
         AdsManager.instance.addInterstitialId(AdsID.AdmobInterstitialID);
+        GameRemoteConfig.Instance.Init(OnRemoteConfigInitFinish);
+        GameIAPManager.Instance.Init();
     }
 
     void InitGameData()
@@ -40,6 +42,7 @@ public class Main : MonoBehaviour
 
         // 初始化关卡数据
         InitLevelData();
+        FixBallSkinsForOldPlayer.FixIfNeed();
 
         // 初始化BallStyle数据
         InitBallSkinData();

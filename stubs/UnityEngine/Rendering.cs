@@ -241,8 +241,17 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public float volume = 1f;
+        float level = 1f;
         public int playedCount;
+
+        /// <summary>
+        /// Kept between 0 and 1, as the engine keeps it.
+        /// </summary>
+        public float volume
+        {
+            get { return level; }
+            set { level = Mathf.Clamp01(value); }
+        }
 
         public void PlayOneShot(AudioClip clip)
         {
