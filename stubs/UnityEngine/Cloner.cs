@@ -78,7 +78,7 @@ namespace UnityEngine
                 bool engineType = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly || (!engineType && !Serialized(f)))
+                    if (f.GetCustomAttribute<NonSerializedAttribute>() != null || f.IsInitOnly || (!engineType && !Serialized(f)))
                     {
                         continue;
                     }

@@ -57,7 +57,7 @@ namespace UnityEngine
                 byte[] header = new byte[24];
                 using (FileStream f = File.OpenRead(basePath + ".png"))
                 {
-                    f.Read(header, 0, header.Length);
+                    f.ReadExactly(header, 0, header.Length);
                 }
                 // The PNG header holds the width and height as big-endian ints at bytes 16 and 20.
                 int width = (header[16] << 24) | (header[17] << 16) | (header[18] << 8) | header[19];

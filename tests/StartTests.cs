@@ -1,0 +1,118 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static GameFixture;
+
+[Collection("Game")]
+public class StartTests
+{
+    readonly GameFixture game;
+
+    public StartTests(GameFixture game)
+    {
+        this.game = game;
+    }
+
+    [Fact]
+    public void TablesLoadAsMainLoadsThem()
+    {
+        Assert.Equal(54, LevelsManager.Instance.LevelsModeLevelConfig.MapConfigs.Count);
+        Assert.NotEmpty(LevelsManager.Instance.ChallengeModeLevelConfig.MapConfigs);
+        Assert.Equal(9, GameSkinManager.Instance.BallSkins.Skins.Count);
+        foreach (var field in typeof(LanguageConfig.TextID).GetFields())
+        {
+            string id = (string)field.GetValue(null);
+            Assert.False(string.IsNullOrEmpty(GameLanguagesManager.Instance.LanguageConfigs[SystemLanguage.English][id]), id);
+            Assert.False(string.IsNullOrEmpty(GameLanguagesManager.Instance.LanguageConfigs[SystemLanguage.Chinese][id]), id);
+        }
+    }
+
+    [Fact]
+    public void EveryLevelAndChallengeRowBuildsAMap()
+    {
+        int errors = game.LogCount("Error: ");
+        foreach (MapConfig config in LevelsManager.Instance.LevelsModeLevelConfig.MapConfigs.Concat(LevelsManager.Instance.ChallengeModeLevelConfig.MapConfigs))
+        {
+            var elements = MapManager.GetSceneElements(config, 0);
+            Assert.True(elements.Count >= config.NodeCount, config.LevelIndex);
+        }
+        Assert.Equal(errors, game.LogCount("Error: "));
+    }
+
+    [Fact]
+    public void RemoteConfigArrivesBeforeTheThreeSecondsAndReachesGlobalConfig()
+    {
+        Assert.InRange(game.SecondsToStartScene, 0.01f, 2.9f);
+        Assert.Equal(FetchedAdsBeginLevel, GlobalConfig.AdsBeginLevel);
+        Assert.True(GlobalConfig.EnableGameFailIAD);
+        Assert.Equal(1, game.LogCount("Facebook app activated"));
+    }
+
+    [Fact]
+    public void OldPlayerFindsRewardSkinsUnlockedAndTheDialogOnce()
+    {
+        Assert.True(PlayerPrefs.GetInt("GameDataManager.UnlockBallSkin-1", 0) == 1);
+        Assert.True(PlayerPrefs.GetInt("GameDataManager.UnlockBallSkin-7", 0) == 1);
+        Assert.False(PlayerPrefs.GetInt("GameDataManager.UnlockBallSkin-6", 0) == 1);
+        Assert.True(game.OldPlayerDialogShown);
+        OpenStart();
+        Assert.False(Shown("BallSkinsInfoForOldPlayerDialog"));
+    }
+
+    [Fact]
+    public void StartScreenShowsItsTextsInTheStoredLanguageAndTheChallengeLock()
+    {
+        PlayerPrefs.SetInt("GameDataManager.NextLevel", 1);
+        PlayerPrefs.SetString("GameDataManager.Language", "English");
+        OpenStart();
+        Assert.Equal("Levels", Text("Canvas/LevelsButton/Text"));
+        Assert.Contains("26", Text("Canvas/ChallengeButton/LockChallengeMode/ButtonLockChallengeMode"));
+        Assert.True(Shown("LockChallengeMode"));
+
+        PlayerPrefs.SetString("GameDataManager.Language", "Chinese");
+        PlayerPrefs.SetInt("GameDataManager.NextLevel", 26);
+        OpenStart();
+        Assert.Equal("关卡", Text("Canvas/LevelsButton/Text"));
+        Assert.False(Shown("LockChallengeMode"));
+    }
+
+    [Fact]
+    public void SoundAndVibrationButtonsFlipPrefsIconsAndVolume()
+    {
+        PlayerPrefs.SetInt("GameDataManager.IsSoundOn", 1);
+        PlayerPrefs.SetInt("GameDataManager.IsVibratorOn", 1);
+        OpenStart();
+        GameObject sound = Object("SoundButton");
+        Assert.Equal(1f, AudioManager.instance.BgmPlayer.volume);
+
+        Click("OnSoundButtonClick");
+        Assert.Equal(0, PlayerPrefs.GetInt("GameDataManager.IsSoundOn", 1));
+        Assert.True(sound.transform.Find("Off").gameObject.activeSelf);
+        Assert.False(sound.transform.Find("On").gameObject.activeSelf);
+        Assert.Equal(0f, AudioManager.instance.SoundPlayer.volume);
+        Click("OnSoundButtonClick");
+        Assert.Equal(1f, AudioManager.instance.SoundPlayer.volume);
+
+        Click("OnVibratorButtonClick");
+        Assert.Equal(0, PlayerPrefs.GetInt("GameDataManager.IsVibratorOn", 1));
+        Assert.True(Object("VibratorButton").transform.Find("Off").gameObject.activeSelf);
+        Click("OnVibratorButtonClick");
+    }
+
+    [Fact]
+    public void DialogsShowAndHide()
+    {
+        OpenStart();
+        Click("SetSettingsDialogVisiable true");
+        Assert.True(Shown("SettingsDialog"));
+        Click("SetSettingsDialogVisiable false");
+        Assert.True(Shown("SettingsDialog"));
+        Play(0.05f);
+        Assert.False(Shown("SettingsDialog"));
+
+        PlayerPrefs.SetInt("GameDataManager.NextLevel", 55);
+        Click("StartLevelsMode");
+        Assert.Equal("Start", Scene);
+        Assert.True(Shown("ExpectMoreLevels"));
+    }
+}
