@@ -251,12 +251,30 @@ namespace UnityEngine
 
         internal static void Step(float dt)
         {
-            foreach (Rigidbody2D rb in Live<Rigidbody2D>())
+            List<Rigidbody2D> bodies = Live<Rigidbody2D>();
+            List<DistanceJoint2D> joints = Live<DistanceJoint2D>().FindAll(j => j.connectedBody != null && j.GetComponent<Rigidbody2D>() != null && j.GetComponent<Rigidbody2D>().bodyType == RigidbodyType2D.Dynamic);
+            foreach (Rigidbody2D rb in bodies)
             {
                 if (rb.bodyType == RigidbodyType2D.Dynamic)
                 {
                     rb.velocity += (gravity * rb.gravityScale + rb.force / rb.mass) * dt;
                     rb.velocity *= 1f / (1f + rb.drag * dt);
+                }
+                rb.force = Vector2.zero;
+            }
+
+            // The rope takes away the velocity along it before the move ...
+            foreach (DistanceJoint2D joint in joints)
+            {
+                Rigidbody2D rb = joint.GetComponent<Rigidbody2D>();
+                Vector2 n = ((Vector2)rb.transform.position - (Vector2)joint.connectedBody.transform.position).normalized;
+                rb.velocity -= n * Vector2.Dot(rb.velocity, n);
+            }
+
+            foreach (Rigidbody2D rb in bodies)
+            {
+                if (rb.bodyType == RigidbodyType2D.Dynamic)
+                {
                     Vector3 p = rb.transform.position;
                     rb.transform.position = new Vector3(p.x + rb.velocity.x * dt, p.y + rb.velocity.y * dt, p.z);
                     if (rb.angularVelocity != 0)
@@ -265,26 +283,23 @@ namespace UnityEngine
                         rb.angularVelocity *= 1f / (1f + rb.angularDrag * dt);
                     }
                 }
-                rb.force = Vector2.zero;
             }
 
-            foreach (DistanceJoint2D joint in Live<DistanceJoint2D>())
+            // ... then holds the body at its distance, turning its velocity along the circle.
+            foreach (DistanceJoint2D joint in joints)
             {
                 Rigidbody2D rb = joint.GetComponent<Rigidbody2D>();
-                if (joint.connectedBody == null || rb == null || rb.bodyType != RigidbodyType2D.Dynamic)
-                {
-                    continue;
-                }
                 Vector2 center = joint.connectedBody.transform.position;
                 Vector3 p = rb.transform.position;
                 Vector2 d = (Vector2)p - center;
-                float length = d.magnitude;
-                if (length > 1e-6f)
+                if (d.magnitude > 1e-6f)
                 {
-                    Vector2 n = d / length;
+                    Vector2 n = d.normalized;
                     Vector2 held = center + n * joint.distance;
                     rb.transform.position = new Vector3(held.x, held.y, p.z);
-                    rb.velocity -= n * Vector2.Dot(rb.velocity, n);
+                    Vector2 tangent = new Vector2(-n.y, n.x);
+                    float along = Vector2.Dot(rb.velocity, tangent);
+                    rb.velocity = tangent * (along < 0 ? -rb.velocity.magnitude : rb.velocity.magnitude);
                 }
             }
 
