@@ -46,7 +46,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void WinningLevelThreeOpensTheRatingDialogAndFiveStarsOpenTheStorePage()
+    public void WinningLevelThreeOpensTheRatingDialogAndFiveStarsOrTheRateButtonOpenTheStorePage()
     {
         OpenLevel(3);
         Win();
@@ -57,6 +57,9 @@ public class LevelTests
         Assert.Equal(1, game.LogCount("Application.OpenURL https://"));
         Play(0.05f);
         Assert.False(Shown("EvaluationDialog"));
+        OpenStart();
+        Click("GoAppStore");
+        Assert.Equal(2, game.LogCount("Application.OpenURL https://"));
 
         OpenLevel(5);
         Win();
@@ -111,6 +114,15 @@ public class LevelTests
         Assert.Equal(GameStatus.Playing, gc.CurrentGameStatus);
         Assert.True(TheBall.BallRigidbody.velocity.y > 0);
         Assert.Equal(1, game.LogCount("ContinueGame:1"));
+
+        EventManager.instance.notify("Ball.ReleaseConnectedTarget");
+        Play(5f);
+        Assert.True(Shown("FailPanelForLevelsMode"));
+        int fails = game.LogCount("GameAnalytics progression Fail 1");
+        Click("Replay");
+        Play(0.1f);
+        Assert.Equal(fails + 1, game.LogCount("GameAnalytics progression Fail 1"));
+        Assert.NotSame(gc, Find<GameController>());
     }
 
     [Fact]

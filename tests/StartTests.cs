@@ -74,6 +74,13 @@ public class StartTests
         OpenStart();
         Assert.Equal("关卡", Text("Canvas/LevelsButton/Text"));
         Assert.False(Shown("LockChallengeMode"));
+
+        Transform ball = Object("FalseBall").transform;
+        Vector3 before = ball.position;
+        Play(0.5f);
+        Assert.NotEqual(before, ball.position);
+        Assert.Equal(1.15f, Vector2.Distance(ball.position, Object("FalseNode").transform.position), 2);
+        Assert.Equal(ball.position, Object("Line").GetComponent<LineRenderer>().GetPosition(1));
     }
 
     [Fact]
