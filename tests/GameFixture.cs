@@ -18,7 +18,7 @@ public class GameFixture : IDisposable
     public const int FetchedAdsBeginLevel = 20;
     public readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
     public readonly List<string> Log = new List<string>();
-    public float SecondsToStartScene = -1;
+    public float SecondsToStartScene;
     public bool OldPlayerDialogShown;
 
     public GameFixture()
@@ -33,14 +33,15 @@ public class GameFixture : IDisposable
         Console.SetOut(TextWriter.Null);
 
         Program.Start();
-        for (int frame = 1; frame <= 240 && Scene != "Start"; frame++)
+        Engine.Frame();
+        // Main has started the SDKs; the fetch answers on another thread, as on a phone while
+        // the loading screen plays.
+        System.Threading.SpinWait.SpinUntil(() => LogCount("OnRemoteConfigInitFinish") > 0, 10000);
+        while (Time.frameCount < 240 && Scene != "Start")
         {
             Engine.Frame();
-            if (Scene == "Start")
-            {
-                SecondsToStartScene = frame / 60f;
-            }
         }
+        SecondsToStartScene = Time.frameCount / 60f;
         Play(0.1f);
         OldPlayerDialogShown = Shown("BallSkinsInfoForOldPlayerDialog");
     }

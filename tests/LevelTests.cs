@@ -169,6 +169,8 @@ public class LevelTests
     [Fact]
     public void AfterTheLastLevelTheStartScreenExpectsMoreLevels()
     {
+        // Without ads, so that this win past the ads level shows no interstitial.
+        PlayerPrefs.SetInt("GameDataManager.RemoveAds", 1);
         OpenLevel(54);
         Win();
         Play(1.1f);
@@ -176,5 +178,6 @@ public class LevelTests
         Play(0.1f);
         Assert.Equal("Start", Scene);
         Assert.True(Shown("ExpectMoreLevels"));
+        PlayerPrefs.SetInt("GameDataManager.RemoveAds", 0);
     }
 }
