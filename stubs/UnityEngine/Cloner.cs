@@ -38,7 +38,6 @@ namespace UnityEngine
         {
             GameObject go = source.transform is RectTransform ? new GameObject(source.name, typeof(RectTransform)) : new GameObject(source.name);
             go.tag = source.tag;
-            go.layer = source.layer;
             go.activeSelfFlag = source.activeSelfFlag;
             map[source] = go;
             map[source.transform] = go.transform;

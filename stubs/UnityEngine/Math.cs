@@ -18,7 +18,6 @@ namespace UnityEngine
         public static Vector2 zero { get { return new Vector2(0, 0); } }
         public static Vector2 one { get { return new Vector2(1, 1); } }
         public static Vector2 up { get { return new Vector2(0, 1); } }
-        public static Vector2 down { get { return new Vector2(0, -1); } }
         public static Vector2 left { get { return new Vector2(-1, 0); } }
         public static Vector2 right { get { return new Vector2(1, 0); } }
 
@@ -213,16 +212,6 @@ namespace UnityEngine
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
         }
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Vector3 r = this * Vector3.right;
-                float ez = (float)(Math.Atan2(r.y, r.x) * 180.0 / Math.PI);
-                return new Vector3(0, 0, ez < 0 ? ez + 360 : ez);
-            }
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
@@ -256,14 +245,6 @@ namespace UnityEngine
         }
 
         public static Color white { get { return new Color(1, 1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0, 1); } }
-        public static Color clear { get { return new Color(0, 0, 0, 0); } }
-
-        public static Color Lerp(Color x, Color y, float t)
-        {
-            t = Mathf.Clamp01(t);
-            return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
-        }
 
         public static implicit operator Color32(Color c)
         {
@@ -349,13 +330,9 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Max(float a, float b) { return a > b ? a : b; }
-        public static float Min(float a, float b) { return a < b ? a : b; }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 
         public static float Clamp(float value, float min, float max)
         {

@@ -87,7 +87,6 @@ namespace UnityEngine
         internal bool keepOnLoad;
         internal bool isPrefab;
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject(string name = "New Game Object", params Type[] components)
         {
@@ -195,28 +194,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            List<T> list = new List<T>();
-            Collect(this, list);
-            return list.ToArray();
-        }
-
-        static void Collect<T>(GameObject go, List<T> list)
-        {
-            foreach (Component c in go.components)
-            {
-                if (!c.destroyed && c is T)
-                {
-                    list.Add((T)(object)c);
-                }
-            }
-            foreach (Transform child in go.transform)
-            {
-                Collect(child.gameObject, list);
-            }
         }
 
         /// <summary>
@@ -383,13 +360,6 @@ namespace UnityEngine
             return new Vector3(Div(p.x, s.x), Div(p.y, s.y), Div(p.z, s.z));
         }
 
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
-        }
-
         /// <summary>
         /// Finds a child by name, or a descendant by a path such as "Display/Style-1".
         /// </summary>
@@ -484,14 +454,6 @@ namespace UnityEngine
                 {
                     c.Stop();
                 }
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.Stop();
             }
         }
 

@@ -52,7 +52,6 @@ namespace UnityEngine
     public class AnchoredJoint2D : Joint2D
     {
         public Vector2 anchor;
-        public Vector2 connectedAnchor;
     }
 
     /// <summary>

@@ -182,11 +182,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out s) ? s : defaultValue;
         }
 
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
         public static void DeleteAll()
         {
             Values.Clear();
@@ -216,12 +211,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] positions = new Vector3[2];
-
-        public int positionCount
-        {
-            get { return positions.Length; }
-            set { Array.Resize(ref positions, value); }
-        }
 
         public void SetPosition(int index, Vector3 position)
         {
