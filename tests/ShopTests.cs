@@ -110,16 +110,25 @@ public class ShopTests
         PlayerPrefs.SetInt("GameDataManager.NextLevel", FetchedAdsBeginLevel - 1);
         Coins = 100;
         OpenStart();
+        Click("SetSettingsDialogVisiable true");
+        Click("RemoveAds");
+        Click("OnRestoreClick");
+        Assert.Equal(0, PlayerPrefs.GetInt("GameDataManager.RemoveAds", 0));
+        Assert.Equal(100, Coins);
+
+        // Paid elsewhere: a restore after the declined purchase restores it.
+        UnityPurchasing.SetPaidForTest(IAPID.NoAds);
+        Click("OnRestoreClick");
+        Assert.Equal(1, PlayerPrefs.GetInt("GameDataManager.RemoveAds", 0));
+        Assert.Equal(99999, Coins);
+        Assert.Equal(Zh("restore_finish"), Text("ToastCanvas/Toast/ToastText"));
+
+        PlayerPrefs.SetInt("GameDataManager.RemoveAds", 0);
+        Coins = 100;
+        OpenStart();
         Play(0.2f);
         Assert.True(CommonCode.AdsManager.instance.IsBannerVisiable);
         Click("SetSettingsDialogVisiable true");
-        Click("RemoveAds");
-        Assert.Equal(0, PlayerPrefs.GetInt("GameDataManager.RemoveAds", 0));
-        Assert.Equal(100, Coins);
-        Click("OnRestoreClick");
-        Assert.Equal(0, PlayerPrefs.GetInt("GameDataManager.RemoveAds", 0));
-
-        UnityPurchasing.SetPaidForTest(IAPID.NoAds);
         Click("RemoveAds");
         Assert.Equal(1, PlayerPrefs.GetInt("GameDataManager.RemoveAds", 0));
         Assert.Equal(99999, Coins);
@@ -127,11 +136,6 @@ public class ShopTests
         Assert.Equal(Zh("thanks_for_purchase"), Text("ToastCanvas/Toast/ToastText"));
         Click("RemoveAds");
         Assert.Equal(Zh("already_purchased"), Text("ToastCanvas/Toast/ToastText"));
-
-        PlayerPrefs.SetInt("GameDataManager.RemoveAds", 0);
-        Click("OnRestoreClick");
-        Assert.Equal(1, PlayerPrefs.GetInt("GameDataManager.RemoveAds", 0));
-        Assert.Equal(Zh("restore_finish"), Text("ToastCanvas/Toast/ToastText"));
         PlayerPrefs.SetInt("GameDataManager.RemoveAds", 0);
         Play(2.1f);
     }

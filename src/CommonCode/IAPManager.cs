@@ -65,6 +65,7 @@ namespace CommonCode
 		public void OnPurchaseFailed(Product product, PurchaseFailureReason p)
 		{
 			Debug.Log(string.Concat("IAPManager OnPurchaseFailed ", product.ToString(), " ", p.ToString()));
+            IsPurchase = false;
             if (OnIAPFail != null)
             {
                 OnIAPFail();
