@@ -178,24 +178,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T found = GetComponent<T>();
-            if (found != null)
-            {
-                return found;
-            }
-            foreach (Transform child in transform)
-            {
-                found = child.gameObject.GetComponentInChildren<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
-        }
-
         /// <summary>
         /// Calls the named method, public or not, on every MonoBehaviour of this object that has
         /// it; an object without a receiver ignores the message.
@@ -262,11 +244,6 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             return owner.GetComponent(type);
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return owner.GetComponentInChildren<T>();
         }
 
         public void SendMessage(string methodName, object value = null)

@@ -303,20 +303,17 @@ namespace UnityEngine
             }
 
             List<Collider2D> colliders = Live<Collider2D>();
+            HashSet<Collider2D> moving = new HashSet<Collider2D>(colliders.FindAll(Moves));
             HashSet<long> current = new HashSet<long>();
-            foreach (Collider2D a in colliders)
+            foreach (Collider2D a in moving)
             {
-                if (!Moves(a))
-                {
-                    continue;
-                }
                 foreach (Collider2D b in colliders)
                 {
                     if (a == b || a.gameObject == b.gameObject || (!a.isTrigger && !b.isTrigger))
                     {
                         continue;
                     }
-                    if (Moves(b) && b.id < a.id)
+                    if (moving.Contains(b) && b.id < a.id)
                     {
                         continue;
                     }
