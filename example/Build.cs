@@ -41,11 +41,6 @@ public static class Build
         return go;
     }
 
-    public static T Add<T>(GameObject go) where T : Component
-    {
-        return go.AddComponent<T>();
-    }
-
     public static Text Label(string name, Transform parent, string text = "")
     {
         Text t = Ui(name, parent).AddComponent<Text>();

@@ -14,21 +14,21 @@ public static class SceneGame
     {
         // Camera with the side and bottom edges riding on it.
         Camera cam = Scenes.NewMainCamera();
-        GameCamera follow = Add<GameCamera>(cam.gameObject);
-        GameController gc = Add<GameController>(Obj("GameController"));
+        GameCamera follow = cam.gameObject.AddComponent<GameCamera>();
+        GameController gc = Obj("GameController").AddComponent<GameController>();
         gc.LeftEdge = Edge("LeftEdge", cam.transform, EdgePosition.Left);
         gc.RightEdge = Edge("RightEdge", cam.transform, EdgePosition.Right);
         gc.BottomEdge = Obj("BottomEdge", cam.transform);
-        Add<BottomEdge>(gc.BottomEdge);
+        gc.BottomEdge.AddComponent<BottomEdge>();
         Trigger(gc.BottomEdge, new Vector2(40, 0.5f));
         gc.Destination = Obj("Destination", null, false);
-        Add<Destination>(gc.Destination);
+        gc.Destination.AddComponent<Destination>();
         Trigger(gc.Destination, new Vector2(40, 1));
         gc.ConfettiLeft = Obj("ConfettiLeft", null, false);
         gc.ConfettiRight = Obj("ConfettiRight", null, false);
 
         // The map and the prefabs it places.
-        MapManager map = Add<MapManager>(Obj("MapManager"));
+        MapManager map = Obj("MapManager").AddComponent<MapManager>();
         map.Map = map.transform;
         map.NodePref = NodePrefab();
         map.AccelerateAreaPref = Prefab("AccelerateArea", new Vector2(6, 0.4f), typeof(AccelerateArea));
@@ -36,48 +36,48 @@ public static class SceneGame
         map.ObstaclePref = Prefab("Obstacle", new Vector2(0.8f, 0.8f), null);
         map.Obstacle2Pref = Prefab("Obstacle2", new Vector2(1.6f, 0.4f), null);
         GameObject accBall = Obj("AccelerateBall");
-        Add<AccelerateBall>(accBall);
-        Add<CircleCollider2D>(accBall).isTrigger = true;
+        accBall.AddComponent<AccelerateBall>();
+        accBall.AddComponent<CircleCollider2D>().isTrigger = true;
         Engine.MakePrefab(accBall);
         map.AccelerateBallPref = accBall;
 
         // The ball, its rope and its effects.
         GameObject ballObj = Obj("Ball");
         ballObj.tag = "Ball";
-        Ball ball = Add<Ball>(ballObj);
-        Rigidbody2D body = Add<Rigidbody2D>(ballObj);
+        Ball ball = ballObj.AddComponent<Ball>();
+        Rigidbody2D body = ballObj.AddComponent<Rigidbody2D>();
         body.gravityScale = 0.5f;
         body.drag = 0.6f;
-        Add<DistanceJoint2D>(ballObj).enabled = false;
-        Add<CircleCollider2D>(ballObj).radius = 0.25f;
-        ball.BallDisplay = Add<SpriteRenderer>(Obj("Display", ballObj.transform));
-        ball.Trail = Add<TrailRenderer>(Obj("Trail", ballObj.transform));
+        ballObj.AddComponent<DistanceJoint2D>().enabled = false;
+        ballObj.AddComponent<CircleCollider2D>().radius = 0.25f;
+        ball.BallDisplay = Obj("Display", ballObj.transform).AddComponent<SpriteRenderer>();
+        ball.Trail = Obj("Trail", ballObj.transform).AddComponent<TrailRenderer>();
         GameObject lineObj = Obj("Line", ballObj.transform);
-        ball.Line = Add<BallLine>(lineObj);
+        ball.Line = lineObj.AddComponent<BallLine>();
         ball.Line.BallRef = ball;
-        ball.Line.Line = Add<LineRenderer>(lineObj);
+        ball.Line.Line = lineObj.AddComponent<LineRenderer>();
         follow.FollowTarget = ballObj;
 
-        BallEffect effect = Add<BallEffect>(Obj("BallEffect"));
+        BallEffect effect = Obj("BallEffect").AddComponent<BallEffect>();
         GameObject ray = Obj("Ray", Obj("FireRay", effect.transform).transform);
-        effect.FireRayAnic = Add<Animator>(ray);
-        Add<SpriteRenderer>(Obj("RayIn", ray.transform));
-        Add<SpriteRenderer>(Obj("RayOut", ray.transform));
+        effect.FireRayAnic = ray.AddComponent<Animator>();
+        Obj("RayIn", ray.transform).AddComponent<SpriteRenderer>();
+        Obj("RayOut", ray.transform).AddComponent<SpriteRenderer>();
 
-        GameRewardManager reward = Add<GameRewardManager>(Obj("GameRewardManager"));
+        GameRewardManager reward = Obj("GameRewardManager").AddComponent<GameRewardManager>();
         GameObject rewardText = Obj("RewardText");
-        Add<Animator>(rewardText);
-        Add<AniEvent>(rewardText);
-        Add<TextMesh>(Obj("Text", rewardText.transform));
+        rewardText.AddComponent<Animator>();
+        rewardText.AddComponent<AniEvent>();
+        Obj("Text", rewardText.transform).AddComponent<TextMesh>();
         Engine.MakePrefab(rewardText);
         reward.RewardTextPrefab = rewardText;
 
-        GameBackgroundController bg = Add<GameBackgroundController>(Obj("Background"));
+        GameBackgroundController bg = Obj("Background").AddComponent<GameBackgroundController>();
         bg.BgColors = new List<Color> { new Color(0.2f, 0.3f, 0.5f), new Color(0.4f, 0.2f, 0.5f), new Color(0.2f, 0.5f, 0.4f) };
-        bg.BgTexture = Add<SpriteRenderer>(Obj("BgTexture", bg.transform));
+        bg.BgTexture = Obj("BgTexture", bg.transform).AddComponent<SpriteRenderer>();
         bg.BgTexture.size = new Vector2(6, 20);
 
-        MultilingualForGameScene texts = Add<MultilingualForGameScene>(Obj("Multilingual"));
+        MultilingualForGameScene texts = Obj("Multilingual").AddComponent<MultilingualForGameScene>();
         BuildCanvas(texts);
         BuildTutorials(texts);
         Placeholders(texts, Obj("UnusedTexts", null, false).transform);
@@ -86,14 +86,14 @@ public static class SceneGame
     static GameObject Edge(string name, Transform cam, EdgePosition position)
     {
         GameObject go = Obj(name, cam);
-        Add<Edge>(go).Position = position;
+        go.AddComponent<Edge>().Position = position;
         Trigger(go, new Vector2(0.5f, 40));
         return go;
     }
 
     static void Trigger(GameObject go, Vector2 size)
     {
-        BoxCollider2D box = Add<BoxCollider2D>(go);
+        BoxCollider2D box = go.AddComponent<BoxCollider2D>();
         box.size = size;
         box.isTrigger = true;
     }
@@ -115,10 +115,10 @@ public static class SceneGame
     {
         GameObject root = Obj("Node");
         root.tag = "Node";
-        Node node = Add<Node>(root);
-        node.NodeAnic = Add<Animator>(root);
-        Add<Rigidbody2D>(root).bodyType = RigidbodyType2D.Static;
-        CircleCollider2D col = Add<CircleCollider2D>(root);
+        Node node = root.AddComponent<Node>();
+        node.NodeAnic = root.AddComponent<Animator>();
+        root.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
+        CircleCollider2D col = root.AddComponent<CircleCollider2D>();
         col.radius = 0.3f;
         col.isTrigger = true;
         Transform display = Obj("Display", root.transform).transform;
@@ -137,7 +137,7 @@ public static class SceneGame
     static void BuildCanvas(MultilingualForGameScene texts)
     {
         Transform canvas = Ui("Canvas", null).transform;
-        GameUIController ui = Add<GameUIController>(Obj("GameUIController"));
+        GameUIController ui = Obj("GameUIController").AddComponent<GameUIController>();
 
         ui.UIBlackBg = DialogObj("UIBlackBg", canvas);
         ui.StatusContent = (RectTransform)Ui("StatusContent", canvas).transform;
@@ -157,7 +157,7 @@ public static class SceneGame
         ui.BestScore = Label("BestScore", challenge.transform);
         texts.LableBestScore = Label("LableBestScore", challenge.transform);
         ui.AddPerfectScoreText = Label("AddPerfectScoreText", challenge.transform);
-        Add<Animator>(ui.AddPerfectScoreText.gameObject);
+        ui.AddPerfectScoreText.gameObject.AddComponent<Animator>();
 
         ui.PauseDialog = DialogObj("PauseDialog", canvas);
         texts.PauseDialogTitle = Label("Title", ui.PauseDialog.transform);
@@ -181,7 +181,7 @@ public static class SceneGame
         texts.FailDialogTitle = Label("Title", fail);
         ui.DesInLevelsModeFailPanel = Label("Des", fail);
         ui.ContinueButtonInLevelsModeFailPanel = Ui("ContinueButton", fail);
-        Add<Button>(ui.ContinueButtonInLevelsModeFailPanel);
+        ui.ContinueButtonInLevelsModeFailPanel.AddComponent<Button>();
         Transform cont = ui.ContinueButtonInLevelsModeFailPanel.transform;
         ui.VideoIconInContinueButton = Ui("VideoIcon", cont, false);
         ui.ContinueTextInContinueButton = Ui("ContinueText", cont, false);
@@ -229,7 +229,7 @@ public static class SceneGame
         for (int i = 0; i < 5; i++)
         {
             Button star = Btn("Star-" + (i + 1), rate.transform, rate, "OnClickStar");
-            rate.RateStarts[i] = Add<Image>(star.gameObject);
+            rate.RateStarts[i] = star.gameObject.AddComponent<Image>();
         }
         Btn("Submit", rate.transform, rate, "Submit");
         ui.EvaluationDialogRef = rate;
@@ -240,7 +240,7 @@ public static class SceneGame
     static GameObject Finger(string name, Transform parent)
     {
         GameObject go = Ui(name, parent, false);
-        FingerAni finger = Add<FingerAni>(go);
+        FingerAni finger = go.AddComponent<FingerAni>();
         finger.FloatFinger = Ui("FloatFinger", go.transform);
         finger.ClickFinger = Ui("ClickFinger", go.transform, false);
         return go;
@@ -249,7 +249,7 @@ public static class SceneGame
     static void BuildTutorials(MultilingualForGameScene texts)
     {
         Transform canvas = Ui("TutorialCanvas", null).transform;
-        TutorialsManager tm = Add<TutorialsManager>(Obj("TutorialsManager"));
+        TutorialsManager tm = Obj("TutorialsManager").AddComponent<TutorialsManager>();
         tm.TutorialForNewPlayer = Finger("TutorialForNewPlayer", canvas);
 
         Dialog newPlayer = Dialog<Dialog>("TutorialTextForNewPlayer", canvas);
@@ -278,7 +278,7 @@ public static class SceneGame
 
         Transform world = Obj("Tutorials").transform;
         tm.TutorialForDiffrentSizeNode = Obj("TutorialForDiffrentSizeNode", world, false);
-        texts.TextTutorialDifSizeBall = Add<TextMesh>(Obj("Text", tm.TutorialForDiffrentSizeNode.transform));
+        texts.TextTutorialDifSizeBall = Obj("Text", tm.TutorialForDiffrentSizeNode.transform).AddComponent<TextMesh>();
         texts.NodeInTutorialDifSizeBall = Obj("Node", tm.TutorialForDiffrentSizeNode.transform);
         texts.TextTutoriallUnstableNode = WorldTutorial("TutorialForUnstableNode", world, out tm.TutorialForUnstableNode);
         texts.TextTutoriallSnipeNode = WorldTutorial("TutorialForSnipeNode", world, out tm.TutorialForSnipeNode);
@@ -291,6 +291,6 @@ public static class SceneGame
     static TextMesh WorldTutorial(string name, Transform parent, out GameObject tutorial)
     {
         tutorial = Obj(name, parent, false);
-        return Add<TextMesh>(Obj("Text", tutorial.transform));
+        return Obj("Text", tutorial.transform).AddComponent<TextMesh>();
     }
 }

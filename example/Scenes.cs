@@ -30,20 +30,20 @@ public static class Scenes
         NewMainCamera();
         Transform canvas = Ui("Canvas", null).transform;
 
-        Main main = Add<Main>(Obj("Main"));
+        Main main = Obj("Main").AddComponent<Main>();
         main.ProgressBar = Img("ProgressBar", canvas);
 
-        MultilingualForMainScene texts = Add<MultilingualForMainScene>(Obj("Multilingual"));
+        MultilingualForMainScene texts = Obj("Multilingual").AddComponent<MultilingualForMainScene>();
         texts.LableLoading = Label("LableLoading", canvas);
 
         GameObject audio = Obj("AudioManager");
-        AudioManager am = Add<AudioManager>(audio);
-        am.BgmPlayer = Add<AudioSource>(Obj("Bgm", audio.transform));
-        am.SoundPlayer = Add<AudioSource>(Obj("Sound", audio.transform));
+        AudioManager am = audio.AddComponent<AudioManager>();
+        am.BgmPlayer = Obj("Bgm", audio.transform).AddComponent<AudioSource>();
+        am.SoundPlayer = Obj("Sound", audio.transform).AddComponent<AudioSource>();
         Placeholders(am, audio.transform);
 
         GameObject toastCanvas = Ui("ToastCanvas", null);
-        ToastCanvas toast = Add<ToastCanvas>(toastCanvas);
+        ToastCanvas toast = toastCanvas.AddComponent<ToastCanvas>();
         toast.Toast = Ui("Toast", toastCanvas.transform, false);
         toast.ToastText = Label("ToastText", toast.Toast.transform);
     }
@@ -52,8 +52,8 @@ public static class Scenes
     {
         Camera cam = NewMainCamera();
         Transform canvas = Ui("Canvas", null).transform;
-        StartUIController ui = Add<StartUIController>(Obj("StartUIController"));
-        MultilingualForStartScene texts = Add<MultilingualForStartScene>(Obj("Multilingual"));
+        StartUIController ui = Obj("StartUIController").AddComponent<StartUIController>();
+        MultilingualForStartScene texts = Obj("Multilingual").AddComponent<MultilingualForStartScene>();
 
         // The start screen's buttons.
         texts.ButtonLevelsMode = Label("Text", Btn("LevelsButton", canvas, ui, "StartLevelsMode").transform);
@@ -124,7 +124,7 @@ public static class Scenes
         texts.BallStyleDialogTitle = Label("Title", ui.BallSkinsDialog.transform);
         ui.CoinsInBallSkinsDialog = Ui("CoinsInBallSkinsDialog", ui.BallSkinsDialog.transform);
         Text coinsInSkins = Label("Coins", ui.CoinsInBallSkinsDialog.transform);
-        BallSkinsListController list = Add<BallSkinsListController>(Obj("BallSkinsListController", ui.BallSkinsDialog.transform));
+        BallSkinsListController list = Obj("BallSkinsListController", ui.BallSkinsDialog.transform).AddComponent<BallSkinsListController>();
         list.ItemsContainer = Ui("Items", ui.BallSkinsDialog.transform).transform;
         list.ItemPrefab = SkinItemPrefab(list);
         ui.CoinsTexts = new[] { coins, coinsInSkins };
@@ -133,23 +133,23 @@ public static class Scenes
         ui.UIOPosition = Ui("UIOPosition", canvas).transform;
         ui.UIOPosition.position = new Vector3(Screen.width / 2f, Screen.height * 0.7f, 0);
         GameObject node = Obj("FalseNode");
-        Rigidbody2D nodeBody = Add<Rigidbody2D>(node);
+        Rigidbody2D nodeBody = node.AddComponent<Rigidbody2D>();
         nodeBody.bodyType = RigidbodyType2D.Static;
         ui.FalseNode = node.transform;
         GameObject ball = Obj("FalseBall");
         ball.transform.position = new Vector3(0, -1, 0);
-        Rigidbody2D ballBody = Add<Rigidbody2D>(ball);
+        Rigidbody2D ballBody = ball.AddComponent<Rigidbody2D>();
         ballBody.drag = 1f;
-        DistanceJoint2D joint = Add<DistanceJoint2D>(ball);
+        DistanceJoint2D joint = ball.AddComponent<DistanceJoint2D>();
         joint.connectedBody = nodeBody;
         ui.FalseBall = ball.transform;
-        ui.Line = Add<LineRenderer>(Obj("Line"));
+        ui.Line = Obj("Line").AddComponent<LineRenderer>();
     }
 
     static GameObject SkinItemPrefab(BallSkinsListController list)
     {
         GameObject root = Ui("BallSkinsListItem", null);
-        BallSkinsListItem item = Add<BallSkinsListItem>(root);
+        BallSkinsListItem item = root.AddComponent<BallSkinsListItem>();
         root.AddComponent<Button>().onClick.AddListener(item.OnClick);
         item.BallSkinsListControllerRef = list;
         item.SkinImg = Img("SkinImg", root.transform);
