@@ -51,7 +51,12 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                Engine.Play(float.Parse(words[1]));
+                float seconds;
+                if (words.Length < 2 || !float.TryParse(words[1], out seconds))
+                {
+                    return "wait SECONDS\n";
+                }
+                Engine.Play(seconds);
                 return "";
             case "tap":
                 Engine.Tap(new Vector3(Screen.width / 2f, Screen.height / 2f, 0));
@@ -117,7 +122,15 @@ public static class Program
             return "there are " + buttons.Count + " buttons for " + words[1] + "\n";
         }
         Build.PendingArg = arg;
-        buttons[pick - 1].onClick.Invoke();
+        try
+        {
+            buttons[pick - 1].onClick.Invoke();
+        }
+        catch (Exception e) when (e is FormatException || e is OverflowException)
+        {
+            // The argument didn't parse to the method's parameter; the method wasn't called.
+            return "click METHOD [ARG] [N]\n";
+        }
         return "";
     }
 
@@ -157,8 +170,8 @@ public static class Program
     }
 
     /// <summary>
-    /// Prints the screen: the scene, the shown panels and dialogs, the shown texts with their
-    /// objects, and the ball.
+    /// Prints the screen: the scene, the shown panels, dialogs, tap hints and on/off icons, the
+    /// shown texts with their objects, and the ball with its skin.
     /// </summary>
     static string Look()
     {
@@ -167,7 +180,7 @@ public static class Program
         foreach (Transform t in Shown<Transform>())
         {
             string n = t.name;
-            if (t.GetComponent<AniEvent>() != null || n.Contains("Panel") || n == "Toast" || n.StartsWith("TutorialFor"))
+            if (t.GetComponent<AniEvent>() != null || n.Contains("Panel") || n == "Toast" || n.StartsWith("TutorialFor") || t.GetComponent<FingerAni>() != null || n == "On" || n == "Off")
             {
                 w.WriteLine("shown: " + Path(t));
             }
@@ -189,7 +202,8 @@ public static class Program
         foreach (Ball ball in Shown<Ball>())
         {
             Vector3 p = ball.transform.position;
-            w.WriteLine(string.Format("ball: ({0:F2}, {1:F2}) {2}", p.x, p.y, ball.Connected ? "hanging on " + ball.DistanceJoint.connectedBody.name : "free"));
+            Sprite skin = ball.BallDisplay.sprite;
+            w.WriteLine(string.Format("ball: ({0:F2}, {1:F2}) {2}{3}", p.x, p.y, ball.Connected ? "hanging on " + ball.DistanceJoint.connectedBody.name : "free", skin != null ? ", skin " + skin.name : ""));
         }
         return w.ToString();
     }

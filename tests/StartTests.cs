@@ -89,20 +89,20 @@ public class StartTests
         PlayerPrefs.SetInt("GameDataManager.IsSoundOn", 1);
         PlayerPrefs.SetInt("GameDataManager.IsVibratorOn", 1);
         OpenStart();
-        GameObject sound = Object("SoundButton");
         Assert.Equal(1f, AudioManager.instance.BgmPlayer.volume);
 
         Click("OnSoundButtonClick");
         Assert.Equal(0, PlayerPrefs.GetInt("GameDataManager.IsSoundOn", 1));
-        Assert.True(sound.transform.Find("Off").gameObject.activeSelf);
-        Assert.False(sound.transform.Find("On").gameObject.activeSelf);
+        string look = Program.Run("look");
+        Assert.Contains("shown: Canvas/SoundButton/Off", look);
+        Assert.DoesNotContain("shown: Canvas/SoundButton/On", look);
         Assert.Equal(0f, AudioManager.instance.SoundPlayer.volume);
         Click("OnSoundButtonClick");
         Assert.Equal(1f, AudioManager.instance.SoundPlayer.volume);
 
         Click("OnVibratorButtonClick");
         Assert.Equal(0, PlayerPrefs.GetInt("GameDataManager.IsVibratorOn", 1));
-        Assert.True(Object("VibratorButton").transform.Find("Off").gameObject.activeSelf);
+        Assert.Contains("shown: Canvas/VibratorButton/Off", Program.Run("look"));
         Click("OnVibratorButtonClick");
     }
 
@@ -121,5 +121,17 @@ public class StartTests
         Click("StartLevelsMode");
         Assert.Equal("Start", Scene);
         Assert.True(Shown("ExpectMoreLevels"));
+    }
+
+    [Fact]
+    public void MistypedWaitAndUnparsedClickArgumentGetTheirFormAndTheGameGoesOn()
+    {
+        OpenStart();
+        Assert.Equal("wait SECONDS\n", Program.Run("wait"));
+        Assert.Equal("wait SECONDS\n", Program.Run("wait x"));
+        Assert.Equal("click METHOD [ARG] [N]\n", Program.Run("click SetSettingsDialogVisiable maybe"));
+        Assert.False(Shown("SettingsDialog"));
+        Click("SetSettingsDialogVisiable true");
+        Assert.True(Shown("SettingsDialog"));
     }
 }
