@@ -78,8 +78,8 @@ public static class SceneGame
         bg.BgTexture.size = new Vector2(6, 20);
 
         MultilingualForGameScene texts = Obj("Multilingual").AddComponent<MultilingualForGameScene>();
-        BuildCanvas(texts);
-        BuildTutorials(texts);
+        GameUIController ui = BuildCanvas(texts);
+        BuildTutorials(texts, ui);
         Placeholders(texts, Obj("UnusedTexts", null, false).transform);
     }
 
@@ -134,7 +134,7 @@ public static class SceneGame
         return root;
     }
 
-    static void BuildCanvas(MultilingualForGameScene texts)
+    static GameUIController BuildCanvas(MultilingualForGameScene texts)
     {
         Transform canvas = Ui("Canvas", null).transform;
         GameUIController ui = Obj("GameUIController").AddComponent<GameUIController>();
@@ -235,6 +235,7 @@ public static class SceneGame
         ui.EvaluationDialogRef = rate;
 
         Placeholders(ui, Ui("Unused", canvas, false).transform);
+        return ui;
     }
 
     static GameObject Finger(string name, Transform parent)
@@ -246,11 +247,12 @@ public static class SceneGame
         return go;
     }
 
-    static void BuildTutorials(MultilingualForGameScene texts)
+    // Level 1's finger is the game's own tap hint, which the first touch hides.
+    static void BuildTutorials(MultilingualForGameScene texts, GameUIController ui)
     {
         Transform canvas = Ui("TutorialCanvas", null).transform;
         TutorialsManager tm = Obj("TutorialsManager").AddComponent<TutorialsManager>();
-        tm.TutorialForNewPlayer = Finger("TutorialForNewPlayer", canvas);
+        tm.TutorialForNewPlayer = ui.FingerAni;
 
         Dialog newPlayer = Dialog<Dialog>("TutorialTextForNewPlayer", canvas);
         tm.TutorialTextForNewPlayer = newPlayer.gameObject;

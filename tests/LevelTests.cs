@@ -25,6 +25,9 @@ public class LevelTests
         Assert.True(TheBall.Connected);
         Assert.InRange(TheBall.DistanceJoint.connectedBody.transform.position.y, 1f, 2.5f);
         Assert.Equal(starts + 1, game.LogCount("GameAnalytics progression Start 1"));
+        Assert.Contains("shown: Canvas/FingerAni", Program.Run("look"));
+        Program.Run("tap");
+        Assert.DoesNotContain("FingerAni", Program.Run("look"));
     }
 
     [Fact]
@@ -88,7 +91,7 @@ public class LevelTests
         Assert.Equal(1, PlayerPrefs.GetInt("GameDataManager.UnlockBallSkin-1", 0));
         Assert.Equal("1", PlayerPrefs.GetString("GameDataManager.CurrentBallSkin", ""));
         Assert.Equal("关卡 5", Text("Canvas/StatusContent/LevelStatus/LevelTitle"));
-        Assert.Equal("ball_1", TheBall.BallDisplay.sprite.name);
+        Assert.Contains(", skin ball_1", Program.Run("look"));
         PlayerPrefs.SetString("GameDataManager.CurrentBallSkin", "");
     }
 

@@ -48,7 +48,7 @@ public class ShopTests
 
         Click("StartLevelsMode");
         Play(0.2f);
-        Assert.Equal("ball_6", TheBall.BallDisplay.sprite.name);
+        Assert.Contains(", skin ball_6", Program.Run("look"));
         Assert.IsType<PolygonCollider2D>(TheBall.GetComponent<Collider2D>());
         Assert.NotEqual(Color.white, TheBall.Trail.startColor);
         PlayerPrefs.SetString("GameDataManager.CurrentBallSkin", "");
