@@ -116,7 +116,11 @@ public static class Program
         {
             arg = words[next++];
         }
-        int pick = words.Length > next ? int.Parse(words[next]) : 1;
+        int pick = 1;
+        if (words.Length > next && !int.TryParse(words[next], out pick))
+        {
+            return "click METHOD [ARG] [N]\n";
+        }
         if (pick < 1 || pick > buttons.Count)
         {
             return "there are " + buttons.Count + " buttons for " + words[1] + "\n";

@@ -130,6 +130,10 @@ public class StartTests
         Assert.Equal("wait SECONDS\n", Program.Run("wait"));
         Assert.Equal("wait SECONDS\n", Program.Run("wait x"));
         Assert.Equal("click METHOD [ARG] [N]\n", Program.Run("click SetSettingsDialogVisiable maybe"));
+        int sound = PlayerPrefs.GetInt("GameDataManager.IsSoundOn", 1);
+        Assert.Equal("click METHOD [ARG] [N]\n", Program.Run("click OnSoundButtonClick maybe"));
+        Assert.Equal(sound, PlayerPrefs.GetInt("GameDataManager.IsSoundOn", 1));
+        Assert.Equal("click METHOD [ARG] [N]\n", Program.Run("click SetSettingsDialogVisiable true x"));
         Assert.False(Shown("SettingsDialog"));
         Click("SetSettingsDialogVisiable true");
         Assert.True(Shown("SettingsDialog"));
