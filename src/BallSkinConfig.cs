@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class BallSkinConfig : CSVReader
@@ -27,7 +28,7 @@ public class BallSkinConfig : CSVReader
             string[] anchor = GetStringElementByAttribute(i, Attribute.joint_anchor).Split('|');
             // joint_anchor is written as "x|y", for example "0.5|0.2". If it has fewer than two
             // parts, the indexing throws.
-            skin.JointAnchor = new Vector2(float.Parse(anchor[0]), float.Parse(anchor[1]));
+            skin.JointAnchor = new Vector2(float.Parse(anchor[0], CultureInfo.InvariantCulture), float.Parse(anchor[1], CultureInfo.InvariantCulture));
             int id = GetIntElementByAttribute(i, Attribute.id);
             Skins.Add(id + "", skin);
             skin.ID = id + "";

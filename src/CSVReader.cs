@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -31,9 +32,12 @@ public class CSVReader
 	            while(line.IndexOf("\"", lastFindIndex) > 0)
 	            {
 	            	int index1 = line.IndexOf("\"", lastFindIndex);
-	            	// An unmatched final quote yields index2 of -1, which makes lastFindIndex 0
-	            	// and restarts the search.
+	            	// An unmatched final quote yields index2 of -1 and ends the pairing.
 	            	int index2 = line.IndexOf("\"", index1 + 1);
+	            	if (index2 < 0)
+	            	{
+	            		break;
+	            	}
 	            	quotationPairs.Add(new Vector2Int(index1, index2));
 	            	lastFindIndex = index2 + 1;
 	            }
@@ -107,7 +111,7 @@ public class CSVReader
     /// </summary>
     public string GetStringElementByAttribute(int index, string attributeName)
     {
-        if(index > RowCount)
+        if(index >= RowCount)
         {
             Debug.LogWarning("Valid Index!");
             return string.Empty;
@@ -119,7 +123,7 @@ public class CSVReader
             {
                 break;
             }
-            else if (columnIndex == ColumnCount)
+            else if (columnIndex == ColumnCount - 1)
             {
                 Debug.LogWarning("Valid Attribute Name!");
                 return null;
@@ -139,13 +143,13 @@ public class CSVReader
 
     public int GetIntElementByAttribute(int index, string attributeName)
     {
-        // int.Parse and float.Parse throw on empty or non-numeric cells and use the current
-        // culture for floats.
+        // int.Parse and float.Parse throw on empty or non-numeric cells; floats are read with
+        // '.' as the decimal point whatever the device's culture.
         return int.Parse(GetStringElementByAttribute(index, attributeName));
     }
 
     public float GetFloatElementByAttribute(int index, string attributeName)
     {
-        return float.Parse(GetStringElementByAttribute(index, attributeName));
+        return float.Parse(GetStringElementByAttribute(index, attributeName), CultureInfo.InvariantCulture);
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using EasyMessageSystem;
 using Xunit;
 
@@ -31,6 +33,18 @@ public class RuleTests
         Assert.Contains(",", english);
         Assert.DoesNotContain("\"", english);
         Assert.Equal(table.ColumnCount, table.DataArray[row].Length);
+
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", "OddQuote.csv");
+        File.WriteAllText(file, "id,text\r\n1,say \"hi,2\r\n");
+        try
+        {
+            Assert.True(Task.Run(() => table = new CSVReader("OddQuote")).Wait(5000));
+            Assert.Equal("say hi", table.GetStringElementByAttribute(1, "text"));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,22 @@ public class StartTests
             string id = (string)field.GetValue(null);
             Assert.False(string.IsNullOrEmpty(GameLanguagesManager.Instance.LanguageConfigs[SystemLanguage.English][id]), id);
             Assert.False(string.IsNullOrEmpty(GameLanguagesManager.Instance.LanguageConfigs[SystemLanguage.Chinese][id]), id);
+        }
+
+        // A phone whose language writes decimals with a comma reads the tables' dots the same.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo commaDecimals = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        commaDecimals.NumberFormat.NumberDecimalSeparator = ",";
+        commaDecimals.NumberFormat.NumberGroupSeparator = ".";
+        CultureInfo.CurrentCulture = commaDecimals;
+        try
+        {
+            Assert.Equal(0.5f, new BallSkinConfig("Data/CSV/ThrowBallCSV - BallSkinConfig").Skins["1"].JointAnchor.y);
+            Assert.Equal(1.2f, new LevelConfig("Data/CSV/ThrowBallCSV - LevelModeLevelsConfig").MapConfigs[0].NodeSpace.x);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
         }
     }
 
