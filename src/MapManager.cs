@@ -433,7 +433,7 @@ public class MapManager : MessageSystemBehaviour {
                         int temporyAdditionalDifficulty = additionalDifficulty;
 
                         //先集中处理指定难度游戏物
-                        if (additionalDifficulty != 0) {
+                        if (additionalDifficulty != 0 && interstringPointCount > 0) {
                                 List<ThirdObjType> usedThirdObject = (additionalDifficulty > 0 ? positiveThirdObjs : negativeThirdObjs);
                                 // Cycles the same-sign list in order, subtracting each difficulty
                                 // until the target reaches zero, changes sign or the object budget
@@ -504,7 +504,8 @@ public class MapManager : MessageSystemBehaviour {
         /// </summary>
         private static void AddTypeInBaseNodesMap (ThirdObjType type, HashSet<MapSceneElement> mapSceneElements, float mapLength, List<MapSceneElement> nodeEles, HashSet<int> nodeIndexWithThirdType) {
                 // Enhance types attach to a random base node that has no enhancement yet. If every
-                // node already has two types this loop never ends.
+                // node already has two types this loop never ends. An ordinary object that finds
+                // every gap from node 3 taken is left out.
                 if (IsEnhanceNodeType (type)) {
                         //强化节点处理
                         MapSceneElement nEle = null;
@@ -514,6 +515,9 @@ public class MapManager : MessageSystemBehaviour {
                         nEle.Type.Add (type);
                 } else {
                         //普通游戏物处理
+                        if (nodeIndexWithThirdType.Count >= nodeEles.Count - 4) {
+                                return;
+                        }
                         int nodeIndex = Random.Range (3, nodeEles.Count - 1);
                         while (nodeIndexWithThirdType.Contains (nodeIndex)) {
                                 nodeIndex = Random.Range (3, nodeEles.Count - 1);

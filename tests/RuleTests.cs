@@ -68,10 +68,22 @@ public class RuleTests
         config.InterstringPointDensity = -1;
         config.AdditionalDifficulty = 0;
         Assert.Equal(20, MapManager.GetSceneElements(config, 0).Count);
+
+        // Fewer nodes than the density leave no object to place; more objects than the gaps
+        // from node 3 leave the extra ones out.
+        config.InterstringPointDensity = 30;
+        config.AdditionalDifficulty = 2;
+        Assert.True(Task.Run(() => elements = MapManager.GetSceneElements(config, 0).ToList()).Wait(5000));
+        Assert.Equal(20, elements.Count);
+        config.InterstringPointDensity = 1;
+        config.AdditionalDifficulty = 20 * 18;
+        config.ThirdObjTypes = new HashSet<ThirdObjType> { ThirdObjType.CommonNode1, ThirdObjType.Obstacle };
+        Assert.True(Task.Run(() => elements = MapManager.GetSceneElements(config, 0).ToList()).Wait(5000));
+        Assert.Equal(20 + 16, elements.Count);
     }
 
     [Fact]
-    public void TutorialsComeFromFirstAppearancesAndALevelMayBringOnlyOneNewType()
+    public void TutorialsComeFromFirstAppearancesAndASecondNewTypeWaitsForItsNextLevel()
     {
         Assert.False(LevelsManager.Instance.DidLevelNeedShowTutorial(3));
         Assert.True(LevelsManager.Instance.DidLevelNeedShowTutorial(4));
