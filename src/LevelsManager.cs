@@ -27,8 +27,8 @@ public class LevelsManager
     }
 
     /// <summary>
-    /// Records, for each object type, the first level it appears in, so that level can show a
-    /// tutorial.
+    /// Records, for each object type, the first level it appears in that brings no other new
+    /// type before it, so that level can show a tutorial.
     /// </summary>
     public void InitThirdObjFirstAppearData() {
         ThirdObjFirstAppearData = new Dictionary<int, ThirdObjType>();
@@ -44,9 +44,9 @@ public class LevelsManager
             var mapConfig = LevelsModeLevelConfig.MapConfigs[i];
             foreach (var e in Enum.GetValues(typeof(ThirdObjType))) {
                 var thirdObj = (ThirdObjType)e;
-                if (mapConfig.ThirdObjTypes.Contains(thirdObj) && !tmpData[thirdObj]) {
-                    // If a level introduces two new types, Add throws on the second, so each level
-                    // may introduce at most one.
+                if (mapConfig.ThirdObjTypes.Contains(thirdObj) && !tmpData[thirdObj] && !ThirdObjFirstAppearData.ContainsKey(i + 1)) {
+                    // A level shows one tutorial: a second new type in it waits for the next level
+                    // that has it.
                     ThirdObjFirstAppearData.Add(i + 1, thirdObj);
                     tmpData[thirdObj] = true;
                 }

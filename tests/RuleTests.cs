@@ -91,7 +91,10 @@ public class RuleTests
 
         LevelsManager levels = new LevelsManager();
         levels.LevelsModeLevelConfig = new LevelConfig("Data/CSV/ThrowBallCSV - LevelModeLevelsConfig");
-        levels.LevelsModeLevelConfig.MapConfigs[0].ThirdObjTypes = new HashSet<ThirdObjType> { ThirdObjType.CommonNode2, ThirdObjType.Obstacle };
-        Assert.Throws<ArgumentException>(() => levels.InitThirdObjFirstAppearData());
+        levels.LevelsModeLevelConfig.MapConfigs[3].ThirdObjTypes = new HashSet<ThirdObjType> { ThirdObjType.CommonNode2, ThirdObjType.UnstableNode };
+        levels.InitThirdObjFirstAppearData();
+        Assert.Equal(ThirdObjType.CommonNode2, levels.GetTutorialType(4));
+        Assert.False(levels.DidLevelNeedShowTutorial(5));
+        Assert.Equal(ThirdObjType.UnstableNode, levels.GetTutorialType(6));
     }
 }
