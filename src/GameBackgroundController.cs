@@ -74,9 +74,9 @@ public class GameBackgroundController : MessageSystemBehaviour
     {
         Vector2 camPos = MainCamera.transform.position;
         int index = (int)(camPos.y / PerBgColorLength);
-        // Blends over ShadeLength centred on each band boundary: with 36, the fade from colour 0
-        // to 1 runs from 33.5 to 36, then colour 1 takes over below the second half.
-        float shadeStartHeight = (index + 1) * PerBgColorLength - ShadeLength / 2.0f;
+        // Blends over ShadeLength below each band boundary: with 36, the fade from colour 0 to 1
+        // runs from 31 to 36, where colour 1 takes over.
+        float shadeStartHeight = (index + 1) * PerBgColorLength - ShadeLength;
 
         // Colours wrap with modulo, so height can grow without running out.
         if (camPos.y > shadeStartHeight)

@@ -28,6 +28,14 @@ public class LevelTests
         Assert.Contains("shown: Canvas/FingerAni", Program.Run("look"));
         Program.Run("tap");
         Assert.DoesNotContain("FingerAni", Program.Run("look"));
+
+        // Level mode's colour bands are 50 high; the blend into the next colour ends at the edge.
+        Camera.main.transform.position = new Vector3(0, 49.98f, Camera.main.transform.position.z);
+        Engine.Frame();
+        Color next = Find<GameBackgroundController>().BgColors[1];
+        Assert.Equal(next.r, Camera.main.backgroundColor.r, 0.02f);
+        Assert.Equal(next.g, Camera.main.backgroundColor.g, 0.02f);
+        Assert.Equal(next.b, Camera.main.backgroundColor.b, 0.02f);
     }
 
     [Fact]
