@@ -37,7 +37,15 @@ namespace CommonCode
 
 		void Update()
 		{
-			foreach(Action action in CallOnMainThreadActions)
+			// The ad SDK's callbacks add actions from its own thread, so the set is taken whole
+			// under the lock and its actions run after.
+			List<Action> actions;
+			lock (CallOnMainThreadActions)
+			{
+				actions = new List<Action>(CallOnMainThreadActions);
+				CallOnMainThreadActions.Clear();
+			}
+			foreach(Action action in actions)
 			{
 				try{
 					action();
@@ -46,7 +54,6 @@ namespace CommonCode
 					Debug.LogError(e.StackTrace);
 				}
 			}
-			CallOnMainThreadActions.Clear();
 		}
 
 		public void init(string appid){
@@ -91,7 +98,7 @@ namespace CommonCode
 			bannerView.OnAdFailedToLoad += (object sender, AdFailedToLoadEventArgs args) =>
 			{
 				Debug.Log(string.Concat(TAG, "bannerView.OnAdFailedToLoad"));
-				CallOnMainThreadActions.Add(()=>
+				lock (CallOnMainThreadActions) CallOnMainThreadActions.Add(()=>
                 {
 					StartCoroutine(loadBannerAdDelay(6f, adid));
 				});
@@ -143,7 +150,7 @@ namespace CommonCode
 			interstitial.OnAdFailedToLoad += (object sender, AdFailedToLoadEventArgs args) =>
 			{
 				Debug.Log(string.Concat(TAG, "interstitial.OnAdFailedToLoad"));
-				CallOnMainThreadActions.Add(()=>
+				lock (CallOnMainThreadActions) CallOnMainThreadActions.Add(()=>
                 {
 					StartCoroutine(loadInterstitialAdDelay(6f, adid));
 				});
@@ -168,7 +175,7 @@ namespace CommonCode
 				interstitials.Add (adid, newInterstitial);
 				newInterstitial.LoadAd (getInterstitialAdAdRequest (adid));
 				onAdsFinish();
-				CallOnMainThreadActions.Add(()=>
+				lock (CallOnMainThreadActions) CallOnMainThreadActions.Add(()=>
                 {
 					if(bannerVisiable)
 					{
@@ -216,7 +223,7 @@ namespace CommonCode
 			RewardBasedVideoAd.Instance.OnAdFailedToLoad += (object sender, AdFailedToLoadEventArgs args) =>
 			{
 				Debug.Log(string.Concat(TAG, "RewardBasedVideoAd.Instance.OnAdFailedToLoad ", args.Message));
-				CallOnMainThreadActions.Add(()=>
+				lock (CallOnMainThreadActions) CallOnMainThreadActions.Add(()=>
                 {
 					StartCoroutine(loadRewardedVideoDelay(6f, adid));
 				});
@@ -242,12 +249,12 @@ namespace CommonCode
 			{
 				Debug.Log(string.Concat(TAG, "RewardBasedVideoAd.Instance.OnAdClosed"));
 				RewardBasedVideoAd.Instance.LoadAd (getRewardedVideoAdRequest(adid), adid);
-				CallOnMainThreadActions.Add(()=>
+				lock (CallOnMainThreadActions) CallOnMainThreadActions.Add(()=>
                 {
 					StartCoroutine(AfterRewardAdClosed());
 				});
 
-				CallOnMainThreadActions.Add(()=>
+				lock (CallOnMainThreadActions) CallOnMainThreadActions.Add(()=>
                 {
 					if(bannerVisiable)
 					{
@@ -343,7 +350,7 @@ namespace CommonCode
 		}
 
 		public void onAdsFinish(){
-			CallOnMainThreadActions.Add(()=>
+			lock (CallOnMainThreadActions) CallOnMainThreadActions.Add(()=>
                 {
 				if(onAdsFinishDelegate != null)
 				{
@@ -355,7 +362,7 @@ namespace CommonCode
 		}
 
 		public void onAdsFail(){
-			CallOnMainThreadActions.Add(()=>
+			lock (CallOnMainThreadActions) CallOnMainThreadActions.Add(()=>
                 {
 				if(onAdsFailDelegate != null)
 				{
