@@ -7,8 +7,8 @@ using System;
 public class AniEvent : MonoBehaviour
 {
     /// <summary>
-    /// Each callback runs once and is then cleared, so it must be set again before the next
-    /// animation event.
+    /// Each callback is cleared as it runs, so it must be set again, by itself or later, before
+    /// the next animation event.
     /// </summary>
     public Action OnAniBegin;
     public Action OnAniEnd;
@@ -20,8 +20,9 @@ public class AniEvent : MonoBehaviour
     {
     	if (OnAniEnd != null)
     	{
-    		OnAniEnd();
+    		Action onAniEnd = OnAniEnd;
     		OnAniEnd = null;
+    		onAniEnd();
     	}
     }
 
@@ -29,8 +30,9 @@ public class AniEvent : MonoBehaviour
     {
         if (OnAniBegin != null)
         {
-            OnAniBegin();
+            Action onAniBegin = OnAniBegin;
             OnAniBegin = null;
+            onAniBegin();
         }
     }
 }

@@ -63,9 +63,9 @@ public class GameRemoteConfig : FirebaseRemoteConfig
             {
                 OnInitFinishAction();
             }
-            catch (Exception)
+            catch (Exception e)
             {
-                Log.e("OnInitFinishAction Error");
+                Log.e("OnInitFinishAction Error " + e);
             }
             OnInitFinishAction = null;
         }

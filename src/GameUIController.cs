@@ -60,10 +60,9 @@ public class GameUIController : MessageSystemBehaviour
     public GameObject ReplayInContinueButton;
     public GameObject ReplayInLevelsModeFailPanel;
     /// <summary>
-    /// Static, so it outlives scene reloads; each Start appends again, so the list grows by one
-    /// entry per load.
+    /// Filled by each Start in the stored language.
     /// </summary>
-    private static List<string> FailInfos = new List<string>();
+    private List<string> FailInfos = new List<string>();
 
     public Text WinTitleInNewWinPanel;
     public GameObject AdsBtnInNewWinPanel;
