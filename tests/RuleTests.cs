@@ -25,7 +25,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void CsvReaderKeepsAQuotedCommaInsideItsCell()
+    public async Task CsvReaderKeepsAQuotedCommaInsideItsCell()
     {
         CSVReader table = new CSVReader("Data/CSV/ThrowBallCSV - Languages");
         int row = Enumerable.Range(1, table.RowCount - 1).First(i => table.GetStringElementByAttribute(i, "text_id") == "reward_video_is_loading");
@@ -38,7 +38,7 @@ public class RuleTests
         File.WriteAllText(file, "id,text\r\n1,say \"hi,2\r\n");
         try
         {
-            Assert.True(Task.Run(() => table = new CSVReader("OddQuote")).Wait(5000));
+            table = await Task.Run(() => new CSVReader("OddQuote")).WaitAsync(TimeSpan.FromSeconds(5));
             Assert.Equal("say hi", table.GetStringElementByAttribute(1, "text"));
         }
         finally
@@ -48,7 +48,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void MapPlacesOneObjectPerDensityNodesBetweenItsNodesAndNoneAtDensityMinusOne()
+    public async Task MapPlacesOneObjectPerDensityNodesBetweenItsNodesAndNoneAtDensityMinusOne()
     {
         MapConfig config = new MapConfig();
         config.NodeCount = 20;
@@ -73,12 +73,12 @@ public class RuleTests
         // from node 3 leave the extra ones out.
         config.InterstringPointDensity = 30;
         config.AdditionalDifficulty = 2;
-        Assert.True(Task.Run(() => elements = MapManager.GetSceneElements(config, 0).ToList()).Wait(5000));
+        elements = await Task.Run(() => MapManager.GetSceneElements(config, 0).ToList()).WaitAsync(TimeSpan.FromSeconds(5));
         Assert.Equal(20, elements.Count);
         config.InterstringPointDensity = 1;
         config.AdditionalDifficulty = 20 * 18;
         config.ThirdObjTypes = new HashSet<ThirdObjType> { ThirdObjType.CommonNode1, ThirdObjType.Obstacle };
-        Assert.True(Task.Run(() => elements = MapManager.GetSceneElements(config, 0).ToList()).Wait(5000));
+        elements = await Task.Run(() => MapManager.GetSceneElements(config, 0).ToList()).WaitAsync(TimeSpan.FromSeconds(5));
         Assert.Equal(20 + 16, elements.Count);
     }
 
