@@ -88,8 +88,7 @@ public class AdsControllerInGame : MonoBehaviour
 
 	public static long GetTimestamp()
 	{
-		long timestamp = (long)(System.DateTime.UtcNow.Subtract(new System.DateTime(1970,1,1))).TotalMilliseconds;
-		return timestamp;
+		return (long)(System.DateTime.UtcNow.Subtract(new System.DateTime(1970,1,1))).TotalMilliseconds;
 	}
 
 	public bool IsDynamicAdValid()

@@ -55,7 +55,7 @@ public class BallEffect : MessageSystemBehaviour
         // Inner ray is the trail colour halfway to white; outer ray is the trail colour at half
         // alpha.
         rayIn.color = Color32.Lerp(skin.TrailColor, Color.white, 0.5f);
-        var c = (Color)skin.TrailColor;
+        var c = skin.TrailColor;
         c.a = 0.5f;
         rayOut.color = c;
     }

@@ -152,7 +152,6 @@ public class GameController : MessageSystemBehaviour
     {
         float originSize = Camera.main.orthographicSize;
         float curRatio = Screen.height * 1f / Screen.width;
-        float refRatio = 16 / 9f;
 
         float deltaRatio = 2.1653333f;
         Camera.main.orthographicSize = originSize / (deltaRatio / curRatio);
@@ -193,8 +192,6 @@ public class GameController : MessageSystemBehaviour
     void InitEdges ()
     {
         float camWidth;
-        float originRatio = Screen.height * 1f / Screen.width;
-        float refRatio = 16 / 9f;
 
         // Half-width in world units is orthographicSize * width / height.
         camWidth = Camera.main.orthographicSize / Screen.height * Screen.width;
@@ -310,7 +307,7 @@ public class GameController : MessageSystemBehaviour
         {
             if (ball.Connected)
             {
-                Node node = ((Joint2D)ball.DistanceJoint).connectedBody.GetComponent<Node> ();
+                Node node = ball.DistanceJoint.connectedBody.GetComponent<Node> ();
                 if (node.Type == NodeType.Unstable && node.isFalling)
                 {
                     BallOutTime += Time.deltaTime;
@@ -513,8 +510,7 @@ public class GameController : MessageSystemBehaviour
     /// </summary>
     public static long GetTimestamp ()
     {
-        long timeStamp = (long)System.DateTime.UtcNow.Subtract (new System.DateTime (1970, 1, 1)).TotalMilliseconds;
-        return timeStamp;
+        return (long)System.DateTime.UtcNow.Subtract (new System.DateTime (1970, 1, 1)).TotalMilliseconds;
     }
 
 }

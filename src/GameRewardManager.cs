@@ -128,9 +128,8 @@ public class GameRewardManager : MessageSystemBehaviour
 
     void AddScoreBecauseOfPerfect ()
     {
-        int score = 0;
         // The bonus doubles with the streak: 20, 40, 80 for streaks 1, 2 and 3.
-        score += (int)Mathf.Pow (2, PerfectCount) * 10;
+        int score = (int)Mathf.Pow (2, PerfectCount) * 10;
         EventManager.instance.notify ("Game.AddPerfectScore", new EventMessage (score));
     }
 

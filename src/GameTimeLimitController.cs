@@ -173,9 +173,8 @@ public class GameTimeLimitController : MessageSystemBehaviour
     {
         // Only minutes and seconds are shown, so times of an hour or more wrap.
         TimeSpan timeSpan = TimeSpan.FromSeconds ((int)time);
-        string timeString = string.Format ("{0:D2}:{1:D2}",
+        return string.Format ("{0:D2}:{1:D2}",
                                      timeSpan.Minutes,
                                      timeSpan.Seconds);
-        return timeString;
     }
 }

@@ -45,9 +45,8 @@ public class MapConfig
         NodeSpace = MapConfig.ValidMinSpace;
         AdditionalDifficulty = 10;
         InterstringPointDensity = 4;
-        HashSet<ThirdObjType> thirdObjTypes = new HashSet<ThirdObjType>();
+        this.ThirdObjTypes = new HashSet<ThirdObjType>();
         // By default only CommonNode1 is allowed, which has zero difficulty weight.
-        thirdObjTypes.Add(ThirdObjType.CommonNode1);
-        this.ThirdObjTypes = thirdObjTypes;
+        this.ThirdObjTypes.Add(ThirdObjType.CommonNode1);
     }
 }

@@ -287,8 +287,7 @@ public class MapManager : MessageSystemBehaviour {
                 } else {
                         // Returns null for unmapped types, and Instantiate then throws.
                         GameObject pref = NonNodeThirdObjTypeToPref (types[0]);
-                        GameObject obj = Instantiate (pref);
-                        return obj;
+                        return Instantiate (pref);
                 }
         }
 
@@ -333,8 +332,7 @@ public class MapManager : MessageSystemBehaviour {
 
                 float mapLength = mapSceneEleList[mapSceneEleList.Count - 1].Position.y - baseDrawY;
 
-                Map map = new Map () { Config = mapConfig, MapSceneElementList = mapSceneEleList, MapLength = mapLength };
-                return map;
+                return new Map () { Config = mapConfig, MapSceneElementList = mapSceneEleList, MapLength = mapLength };
         }
 
         private int SortMapScenes (MapSceneElement a, MapSceneElement b) {

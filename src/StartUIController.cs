@@ -190,8 +190,7 @@ public class StartUIController : MessageSystemBehaviour
 
 	public void GoAppStore()
 	{
-		string url = string.Empty;
-		url = "https://www.taptap.com/app/APP_ID";
+		string url = "https://www.taptap.com/app/APP_ID";
 		Application.OpenURL(url);
 	}
 

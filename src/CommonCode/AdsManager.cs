@@ -206,9 +206,8 @@ namespace CommonCode
 
 		private AdRequest getInterstitialAdAdRequest(string adid)
 		{
-			AdRequest request = new AdRequest.Builder()
+			return new AdRequest.Builder()
 				.Build();
-			return request;
 		}
 
 		public void addRewardedVideoId(string adid)
@@ -289,9 +288,8 @@ namespace CommonCode
 
 		private AdRequest getRewardedVideoAdRequest(string adid)
 		{
-			AdRequest request = new AdRequest.Builder()
+			return new AdRequest.Builder()
 				.Build();
-			return request;
 		}
 
 		public bool isInterstitialValid(string adid){
