@@ -79,7 +79,7 @@ public class Ball : MessageSystemBehaviour
             // A slow node scaled the ball down; multiplying by 16 undoes a 1/16 slow-down and
             // resets the FixedUpdate skipping.
             if (node.IsSlowStatus)
-                ChangeVelocity(16);
+                ChangeVelocity(Node.SlowScaleBecauseOfSnipe);
 
             // The line starts shrinking from its drawn end while the joint is dropped in the same
             // frame.

@@ -74,7 +74,7 @@ public class GameController : MessageSystemBehaviour
     {
         if (GameSceneConfig.Instance.LevelIndex <= 5)
         {
-            GameSceneConfig.Instance.LevelTime = 30;
+            GameSceneConfig.Instance.LevelTime = GlobalConfig.TimeForBeginner;
         } else
         {
             MapConfig config = GameSceneConfig.Instance.LevelMapConfig;

@@ -71,7 +71,7 @@ public class GameRewardManager : MessageSystemBehaviour
     /// </summary>
     void DealPerfectAngle (float angle)
     {
-        if (!GameControllerRef.IsPositionOut (BallRef.transform.position) && angle < 10)
+        if (!GameControllerRef.IsPositionOut (BallRef.transform.position) && angle < GlobalConfig.PerfectAngle)
         {
             PerfectCount++;
             ShowRewardTextOnBallForPerfect ();

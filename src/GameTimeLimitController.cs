@@ -37,7 +37,7 @@ public class GameTimeLimitController : MessageSystemBehaviour
         {
             UI.SetActive (true);
         }
-        CoinsTextInAdsForContinueGame.text = 100.ToString ();
+        CoinsTextInAdsForContinueGame.text = GlobalConfig.CoinsForTimeoutContinue.ToString ();
         UpdateTimerLable ();
     }
 
@@ -123,7 +123,7 @@ public class GameTimeLimitController : MessageSystemBehaviour
     public void OnContinueBtnClick ()
     {
         int coins = GameDataManager.Instance.GetIntValue ("GameDataManager.Coins");
-        if (coins >= 100)
+        if (coins >= GlobalConfig.CoinsForTimeoutContinue)
         {
             ContinueGameByCoins ();
             TimeoutPanel.SetActive (false);
@@ -140,7 +140,7 @@ public class GameTimeLimitController : MessageSystemBehaviour
     {
 
         int coins = GameDataManager.Instance.GetIntValue ("GameDataManager.Coins");
-        coins -= 100;
+        coins -= GlobalConfig.CoinsForTimeoutContinue;
         GameDataManager.Instance.SetIntValue ("GameDataManager.Coins", coins);
         EventManager.instance.notify ("Game.RefreshGameSceneCoinsText");
 
@@ -165,7 +165,7 @@ public class GameTimeLimitController : MessageSystemBehaviour
 
     void AddTime ()
     {
-        LevelTime += 15;
+        LevelTime += GlobalConfig.RewardTimeAfterAds;
         UpdateTimerLable ();
     }
 

@@ -215,9 +215,9 @@ public class GameUIController : MessageSystemBehaviour
 
         SetLevelTitle(GameSceneConfig.Instance.LevelIndex);
         // These labels must match the amounts added in the reward handlers (100 and 200).
-        RewardCoinsTextInNotEnoughCoinsDialog.text = "+" + 100.ToString();
-        RewardCoinsTextInNewWinPanel.text = "+" + 200;
-        RewardCoinsTextInWinPanel.text = "+" + 200;
+        RewardCoinsTextInNotEnoughCoinsDialog.text = "+" + GlobalConfig.CoinsAfterWatchingNotEnoughDialogAds.ToString();
+        RewardCoinsTextInNewWinPanel.text = "+" + GlobalConfig.CoinsAfterWatchingWinPanelAds;
+        RewardCoinsTextInWinPanel.text = "+" + GlobalConfig.CoinsAfterWatchingWinPanelAds;
 
         RefreshCoinsText();
     }
@@ -249,7 +249,7 @@ public class GameUIController : MessageSystemBehaviour
         int coinsOri = GameDataManager.Instance.GetIntValue("GameDataManager.Coins");
         // The coins are read, increased and written back, so the new total depends on the stored
         // value at finish time.
-        coinsOri += 200;
+        coinsOri += GlobalConfig.CoinsAfterWatchingWinPanelAds;
         GameDataManager.Instance.SetIntValue("GameDataManager.Coins", coinsOri);
 
         RefreshCoinsText();
@@ -702,7 +702,7 @@ public class GameUIController : MessageSystemBehaviour
 
         int coinsOri = GameDataManager.Instance.GetIntValue("GameDataManager.Coins");
         // Grants 100 coins, the amount shown on this dialog's label.
-        coinsOri += 100;
+        coinsOri += GlobalConfig.CoinsAfterWatchingNotEnoughDialogAds;
         GameDataManager.Instance.SetIntValue("GameDataManager.Coins", coinsOri);
 
         RefreshCoinsText();

@@ -82,7 +82,7 @@ public class Main : MonoBehaviour
     {
         Application.targetFrameRate = 60;
         // 1/60 s, which matches the 60 fps target, so one physics step runs per rendered frame.
-        Time.fixedDeltaTime = 0.016666668f;
+        Time.fixedDeltaTime = 1f / 60;
     }
 
     void InitLevelData()

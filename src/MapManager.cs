@@ -208,7 +208,7 @@ public class MapManager : MessageSystemBehaviour {
 
                         // Position.y is the absolute Y for the whole run (it includes BaseDrawY),
                         // so e.g. y = 47.3 falls in scene 2.
-                        int mapSceneIndex = (int) (ele.Position.y / 20f);
+                        int mapSceneIndex = (int) (ele.Position.y / MapConfig.MapSceneHeight);
                         MapScene mapScene;
                         if (mapSceneIndex == MapScenes.Count) {
                                 mapScene = GenerateMapScene (mapSceneIndex);
@@ -242,8 +242,8 @@ public class MapManager : MessageSystemBehaviour {
                 MapScene ms = new MapScene ();
                 ms.TranRef = go.transform;
                 // Each scene covers 20 units: index 3 spans local Y 60 to 80.
-                ms.LocalBeginY = index * 20f;
-                ms.LocalEndY = ms.LocalBeginY + 20f;
+                ms.LocalBeginY = index * MapConfig.MapSceneHeight;
+                ms.LocalEndY = ms.LocalBeginY + MapConfig.MapSceneHeight;
                 ms.InitWorldPositionY ();
 
                 return ms;

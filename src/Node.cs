@@ -28,8 +28,7 @@ public class Node : MonoBehaviour {
         public Rigidbody2D NodeRigidbody;
 
         /// <summary>
-        /// A Snipe node divides its Force by this while slowed and multiplies it back afterwards;
-        /// 0.0625 used below is 1/16.
+        /// A Snipe node divides its Force by this while slowed and multiplies it back afterwards.
         /// </summary>
         public const float SlowScaleBecauseOfSnipe = 16f;
 
@@ -74,7 +73,7 @@ public class Node : MonoBehaviour {
                                 if (!IsSlowStatus) {
                                         IsSlowStatus = true;
                                         Force /= SlowScaleBecauseOfSnipe;
-                                        CurrentConnectBall.ChangeVelocity (0.0625f);
+                                        CurrentConnectBall.ChangeVelocity (1 / SlowScaleBecauseOfSnipe);
                                 }
                         } else {
                                 if (IsSlowStatus) {

@@ -79,8 +79,8 @@ public class StartUIController : MessageSystemBehaviour
 	private void InitCoinsThings()
 	{
 		CoinsButton.SetActive(true);
-		CoinsTextInCoinsDialog.text = "+" + 100.ToString();
-		CoinsTextInNotEnoughCoinsDialog.text = "+" + 100.ToString();
+		CoinsTextInCoinsDialog.text = "+" + GlobalConfig.CoinsAfterWatchingStartSceneAds.ToString();
+		CoinsTextInNotEnoughCoinsDialog.text = "+" + GlobalConfig.CoinsAfterWatchingNotEnoughDialogAds.ToString();
 	}
 
 	public void RefreshCoinsText()
@@ -392,7 +392,7 @@ public class StartUIController : MessageSystemBehaviour
 		NotEnoughCoinsDialog.setDialogVisiable(false);
 		int coins = GameDataManager.Instance.GetIntValue("GameDataManager.Coins");
 		// Matches the "+100" shown in the coin dialogs by InitCoinsThings.
-		coins += 100;
+		coins += GlobalConfig.CoinsAfterWatchingStartSceneAds;
 		GameDataManager.Instance.SetIntValue("GameDataManager.Coins", coins);
 		RefreshCoinsText();
 	}
