@@ -400,15 +400,15 @@ public class GameUIController : MessageSystemBehaviour
 
         WinPanelForLevelsMode.SetActive(true);
         
-        Hashtable hiveArgs = new Hashtable();
-        hiveArgs.Add("x", 0);
-        hiveArgs.Add("y", 0);
-        hiveArgs.Add("z", 0);
-        hiveArgs.Add("time", 1f);
-        hiveArgs.Add("EaseType", iTween.EaseType.easeOutElastic);
+        Hashtable args = new Hashtable();
+        args.Add("x", 0);
+        args.Add("y", 0);
+        args.Add("z", 0);
+        args.Add("time", 1f);
+        args.Add("EaseType", iTween.EaseType.easeOutElastic);
         // ScaleFrom starts the title at zero scale and animates it back with an elastic ease over
         // 1 s.
-        iTween.ScaleFrom(TitleInLevelsModeWinPanel, hiveArgs);
+        iTween.ScaleFrom(TitleInLevelsModeWinPanel, args);
         
         // The new-skin check runs after the win panel is shown, so that dialog opens on top of it
         // 1 s later.
